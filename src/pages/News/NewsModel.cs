@@ -1,0 +1,43 @@
+using System.Xml;
+
+namespace Just_a_Tool.pages.News
+{
+    internal class NewsModel
+    {
+        public NewsModel()
+        {
+            CreateNewsContent();
+        }
+
+        public string NewsContent { get; set; }
+
+        private void CreateNewsContent()
+        {
+            // server xml
+            string serverXMLString = "http://newsfeed.example/news.xml";
+
+            XmlDocument xmlServerDataBase = new XmlDocument();
+            // With no resolver set, external entities and DTDs referenced by the feed are not
+            // fetched.
+            xmlServerDataBase.XmlResolver = null;
+            XmlNodeList xmlServerDocNodes;
+
+            xmlServerDataBase.Load(serverXMLString);
+
+            string txtServerHeadLine, txtServerContent, tmpContent;
+
+            xmlServerDocNodes = xmlServerDataBase.GetElementsByTagName("BETREFF");
+            // Only the first BETREFF element is used; a feed without one throws here. The headline
+            // is framed by blank lines above and below.
+            txtServerHeadLine = "\n\n" + xmlServerDocNodes[0].InnerText + "\n\n";
+
+            xmlServerDocNodes = xmlServerDataBase.GetElementsByTagName("TEXTLANG");
+            // Only the first TEXTLANG element is used as the body.
+            txtServerContent = xmlServerDocNodes[0].InnerText;
+
+            tmpContent = txtServerHeadLine + txtServerContent;
+
+            NewsContent = tmpContent;
+        }
+    }
+}
