@@ -168,10 +168,15 @@ namespace Just_a_Tool
             // The region is appended to the host name, so "EU" gives api.worldofwarships.EU.
             adress = "https://api.worldofwarships." + reg + "/wows/account/list/?application_id=" + AppId + "&search=" +
                          nickname;
-            json = wc.DownloadString(adress);
+            try
+            {
+                json = wc.DownloadString(adress);
+            }
+            finally
+            {
+                wc.Dispose();
+            }
             obj = JObject.Parse(json);
-
-            playerCount = (int)obj.SelectToken("meta.count");
 
             status = (string) obj.SelectToken("status");
             if (status == "error")
@@ -179,6 +184,8 @@ namespace Just_a_Tool
                 SetDefault();
                 return;
             }
+            // An error reply has no meta.count, so it is read only after the status check.
+            playerCount = (int)obj.SelectToken("meta.count");
             // On an error status or no matches, PlayerId keeps whatever value it held before.
             if (playerCount == 0)
             {
@@ -221,7 +228,14 @@ namespace Just_a_Tool
             adress = "https://api.worldofwarships." + PlayerRegion + "/wows/account/info/?application_id=" + AppId +
                          "&account_id=" +
                          PlayerId;
-            json = wc.DownloadString(adress);
+            try
+            {
+                json = wc.DownloadString(adress);
+            }
+            finally
+            {
+                wc.Dispose();
+            }
 
             obj = JObject.Parse(json);
 
@@ -229,6 +243,15 @@ namespace Just_a_Tool
             // "True" string.
             hiddenOne  = ((object) obj.SelectToken("meta.hidden")).ToString();
             hiddenTwo = ((object)obj.SelectToken("data." + PlayerId + ".hidden_profile")).ToString();
+
+            // hier muss geprüft werden ob der nutzer den spieler überhaupt angezeigt a
+            // bekommen verstecken will
+            // A hidden profile has no statistics, so this runs before they are read.
+            if (hiddenOne == PlayerId || hiddenTwo == "True")
+            {
+                SetDefault();
+                return;
+            }
             maxXp = (int)obj.SelectToken(position + "max_xp");
             xp = (int)obj.SelectToken(position + "xp");
             battlesCount = (int)obj.SelectToken(position + "battles");
@@ -241,14 +264,6 @@ namespace Just_a_Tool
             hits = (int)obj.SelectToken(position + "main_battery.hits");
             shots = (int)obj.SelectToken(position + "main_battery.shots");
 
-            // hier muss geprüft werden ob der nutzer den spieler überhaupt angezeigt a
-            // bekommen verstecken will
-            if (hiddenOne == PlayerId || hiddenTwo == "True")
-            {
-                SetDefault();
-                wc.Dispose();
-                return;
-            }
             // Berechnung winrate
             if (battlesCount != 0)
             {

@@ -50,5 +50,27 @@ namespace Just_a_Tool.Tests
             await server;
             Assert.StartsWith("GET http://newsfeed.example/news.xml ", requestLine);
         }
+
+        [Fact]
+        public void ShowsAMessageWhenTheFeedCannotBeReached()
+        {
+            // A port on 127.0.0.1 that was just closed, so the request is refused.
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            IWebProxy previousProxy = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
+            try
+            {
+                var viewModel = new NewsViewModel();
+
+                Assert.Equal("could not load the news ..... !!", viewModel.News);
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = previousProxy;
+            }
+        }
     }
 }

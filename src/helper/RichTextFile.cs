@@ -43,10 +43,12 @@ namespace Just_a_Tool.helper
          {
             TextRange range = new TextRange(inFlowDocument.ContentStart, inFlowDocument.ContentEnd);
             // FileShare.Read lets other readers open the file while it loads.
-            FileStream fStream = new FileStream(inFilename, FileMode.Open, FileAccess.Read, FileShare.Read);
-            // Replaces the whole document content with the parsed RTF.
-            range.Load(fStream, DataFormats.Rtf);
-            fStream.Close();
+            // The stream is closed even when the content is not valid RTF.
+            using (FileStream fStream = new FileStream(inFilename, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+               // Replaces the whole document content with the parsed RTF.
+               range.Load(fStream, DataFormats.Rtf);
+            }
          }
 
       }

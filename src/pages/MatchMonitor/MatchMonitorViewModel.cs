@@ -53,6 +53,11 @@ namespace Just_a_Tool.pages.MatchMonitor
         private string _hiddenProfile = "hidden";
 
         JObject jObject = new JObject();
+        /// <summary>
+        /// Held while a match is loaded, so the last match and a new one never build the teams
+        /// through the shared fields at the same time.
+        /// </summary>
+        private readonly object _matchLock = new object();
 
         /// <summary>
         /// Collections are created before the path check because it can start loading the last
@@ -96,13 +101,14 @@ namespace Just_a_Tool.pages.MatchMonitor
 
         /// <summary>
         /// Prefers "&lt;game path&gt;\replays". A Steam install instead has "\bin\clientrunner"
-        /// removed from the stored path before "\replays" is added.
+        /// removed from the stored path before "\replays" is added, when that folder exists.
         /// </summary>
         public void CheckIfPathIsValid()
         {
             if (!Directory.Exists(Application.Current.Properties["PathToWOWS"].ToString() + "\\replays"))
             {
-                if (Application.Current.Properties["PathToWOWS"].ToString().Contains("Steam"))
+                if (Application.Current.Properties["PathToWOWS"].ToString().Contains("Steam")
+                    && Directory.Exists(Application.Current.Properties["PathToWOWS"].ToString().Replace("\\bin\\clientrunner", "") + "\\replays"))
                 {
                     _workPath = Application.Current.Properties["PathToWOWS"].ToString();
                     // The result is not used further.
@@ -156,27 +162,50 @@ namespace Just_a_Tool.pages.MatchMonitor
         }
         /// <summary>
         /// Runs on a watcher thread. The steps must stay in order: map info and teams both parse
-        /// the JSON that GetMatchData reads.
+        /// the JSON that GetMatchData reads. A failed read or request is shown in the status text,
+        /// since an exception on the watcher thread would end the program.
         /// </summary>
         public void Match_Start(object sender, FileSystemEventArgs e)
         {
-            TextBoxTop = "..... match startet, collecting data";
-            TextBoxTopColor = "Green";
-            GetMatchData();
-            GetMapInfo();
-            TextBoxTop = MapName + " - " + Maplogic;
-            TextBoxTopColor = "Green";
-            CreateTeams();
+            lock (_matchLock)
+            {
+                try
+                {
+                    TextBoxTop = "..... match startet, collecting data";
+                    TextBoxTopColor = "Green";
+                    GetMatchData();
+                    GetMapInfo();
+                    TextBoxTop = MapName + " - " + Maplogic;
+                    TextBoxTopColor = "Green";
+                    CreateTeams();
+                }
+                catch (Exception)
+                {
+                    TextBoxTop = "could not load the match data ..... !!";
+                    TextBoxTopColor = "Red";
+                }
+            }
         }
         public void Match_Last()
         {
-            TextBoxTop = "...display the last match!";
-            TextBoxTopColor = "Green";
-            GetMatchData();
-            GetMapInfo();
-            TextBoxTop = MapName + " - " + Maplogic;
-            TextBoxTopColor = "Green";
-            CreateTeams();
+            lock (_matchLock)
+            {
+                try
+                {
+                    TextBoxTop = "...display the last match!";
+                    TextBoxTopColor = "Green";
+                    GetMatchData();
+                    GetMapInfo();
+                    TextBoxTop = MapName + " - " + Maplogic;
+                    TextBoxTopColor = "Green";
+                    CreateTeams();
+                }
+                catch (Exception)
+                {
+                    TextBoxTop = "could not load the match data ..... !!";
+                    TextBoxTopColor = "Red";
+                }
+            }
         }
 
         /// <summary>
@@ -215,7 +244,7 @@ namespace Just_a_Tool.pages.MatchMonitor
         /// <summary>
         /// Runs one web request per player in turn: id lookup, account stats, ship name, and ship
         /// stats when the profile is visible. Each result passes through shared fields, so two runs
-        /// at the same time would mix their players.
+        /// at the same time would mix their players; Match_Start and Match_Last hold _matchLock.
         /// </summary>
         public void CreateTeams()
         {
@@ -293,8 +322,7 @@ namespace Just_a_Tool.pages.MatchMonitor
         /// <summary>
         /// Sets player stats fields, or marks all player and ship stats "hidden". An error status
         /// also counts as hidden. Averages use integer division, e.g. 1,234,567 damage over 250
-        /// battles gives 4938. With zero battles the old values from the previous player stay in
-        /// place.
+        /// battles gives 4938. With zero battles the rates and averages are "no data".
         /// </summary>
         public void GetPlayerData(string id)
         {
@@ -372,6 +400,9 @@ namespace Just_a_Tool.pages.MatchMonitor
                 #region player data modification
 
                 float _playerWinRateTmp;
+                _playerWinRate = "no data";
+                _playerAvgDMG = "no data";
+                _playerAvgXP = "no data";
                 if (_playerBattlesCount != 0)
                 {
                     // Winrate as a percentage with two decimals, e.g. 130 wins in 250 battles
@@ -426,8 +457,8 @@ namespace Just_a_Tool.pages.MatchMonitor
 
         /// <summary>
         /// Ship figures for one player; a ship named "no data" gives "no data" for every ship stat.
-        /// With zero battles the rates keep the previous player's values, only the battle count is
-        /// set.
+        /// With zero battles, or no data for the account, the battle count is 0 and the rates are
+        /// "no data".
         /// </summary>
         public void GetPlayerShip(string id, string shid)
         {
@@ -452,32 +483,35 @@ namespace Just_a_Tool.pages.MatchMonitor
             if (_shipName != "no data")
             {
                 // Each value is copied only when above zero, so missing or negative counts stay 0.
-                if ((int)jObject.SelectToken("data." + id + "[0].pvp.battles") > 0)
+                if ((int?)jObject.SelectToken("data." + id + "[0].pvp.battles") > 0)
                 {
                     _playerBattles = (int)jObject.SelectToken("data." + id + "[0].pvp.battles");
                 }
 
-                if ((int)jObject.SelectToken("data." + id + "[0].pvp.wins") > 0)
+                if ((int?)jObject.SelectToken("data." + id + "[0].pvp.wins") > 0)
                 {
                     _playerWins = (int)jObject.SelectToken("data." + id + "[0].pvp.wins");
                 }
 
-                if ((int)jObject.SelectToken("data." + id + "[0].pvp.losses") > 0)
+                if ((int?)jObject.SelectToken("data." + id + "[0].pvp.losses") > 0)
                 {
                     _playerLosses = (int)jObject.SelectToken("data." + id + "[0].pvp.losses");
                 }
 
-                if ((int)jObject.SelectToken("data." + id + "[0].pvp.damage_dealt") > 0)
+                if ((int?)jObject.SelectToken("data." + id + "[0].pvp.damage_dealt") > 0)
                 {
                     _playerDamage = (int)jObject.SelectToken("data." + id + "[0].pvp.damage_dealt");
                 }
 
-                if ((int)jObject.SelectToken("data." + id + "[0].pvp.xp") > 0)
+                if ((int?)jObject.SelectToken("data." + id + "[0].pvp.xp") > 0)
                 {
                     _playerXP = (int)jObject.SelectToken("data." + id + "[0].pvp.xp");
                 }
 
                 _shipBattles = _playerBattles.ToString();
+                _shipWinRate = "no data";
+                _shipAvgDMG = "no data";
+                _shipAvgXP = "no data";
 
                 if (_playerBattles != 0)
                 {
@@ -519,6 +553,7 @@ namespace Just_a_Tool.pages.MatchMonitor
             _httpRequest = "https://api.worldofwarships." + _region + "/wows/account/list/?application_id="
                             + AppId + "&search=" + _playerName;
             _httpAnswer = webClient.DownloadString(_httpRequest);
+            webClient.Dispose();
             jObject = JObject.Parse(_httpAnswer);
             if (jObject.SelectToken("status").ToString() != "error")
             {
@@ -543,7 +578,6 @@ namespace Just_a_Tool.pages.MatchMonitor
                     return _playerID;
                 }
             }
-            webClient.Dispose();
             return _playerID;
         }
         /// <summary>

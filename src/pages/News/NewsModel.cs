@@ -1,12 +1,24 @@
+using System;
 using System.Xml;
 
 namespace Just_a_Tool.pages.News
 {
     internal class NewsModel
     {
+        /// <summary>
+        /// An unreachable feed, or one without the expected elements, gives a message instead of
+        /// the news, so the page can still be created.
+        /// </summary>
         public NewsModel()
         {
-            CreateNewsContent();
+            try
+            {
+                CreateNewsContent();
+            }
+            catch (Exception)
+            {
+                NewsContent = "could not load the news ..... !!";
+            }
         }
 
         public string NewsContent { get; set; }
@@ -27,8 +39,8 @@ namespace Just_a_Tool.pages.News
             string txtServerHeadLine, txtServerContent, tmpContent;
 
             xmlServerDocNodes = xmlServerDataBase.GetElementsByTagName("BETREFF");
-            // Only the first BETREFF element is used; a feed without one throws here. The headline
-            // is framed by blank lines above and below.
+            // Only the first BETREFF element is used; a feed without one throws here, which the
+            // constructor catches. The headline is framed by blank lines above and below.
             txtServerHeadLine = "\n\n" + xmlServerDocNodes[0].InnerText + "\n\n";
 
             xmlServerDocNodes = xmlServerDataBase.GetElementsByTagName("TEXTLANG");

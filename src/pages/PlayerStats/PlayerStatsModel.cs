@@ -84,35 +84,42 @@ namespace Just_a_Tool.pages.PlayerStats
             webClient = new WebClient();
             jObject = new JObject();
             hidden = false;
+            // Without a match no account is left, so no earlier player's data is shown.
+            _playerID = string.Empty;
+            ClanTag = string.Empty;
 
 
             _httpRequest = "https://api.worldofwarships." + _region + "/wows/account/list/?application_id=" + AppId + "&search=" + Uri.EscapeDataString(_playerName ?? "");
-            _httpAnswer = webClient.DownloadString(_httpRequest);
+            try
+            {
+                _httpAnswer = webClient.DownloadString(_httpRequest);
+            }
+            finally
+            {
+                webClient.Dispose();
+            }
 
             jObject = JObject.Parse(_httpAnswer);
 
 
             string playerID;
-            // meta.count is read before status is checked; an error reply without meta.count
-            // throws on this cast.
-            int count = (int)jObject.SelectToken("meta.count");
             string status = (string)jObject.SelectToken("status");
 
             if (status != "error")
             {
+                // An error reply has no meta.count, so it is read only after the status check.
+                int count = (int)jObject.SelectToken("meta.count");
                 if (count > 0)
                 {
                     // Takes the first search match only, so a name that is a prefix of other
                     // players' names may resolve to another account.
                     _playerID = (string)jObject.SelectToken("data.[0].account_id");
                     playerID = _playerID;
-                    // The clan tag is fetched only when a match exists; otherwise ClanTag keeps
-                    // the value from any earlier lookup.
+                    // The clan tag is fetched only when a match exists.
                     GetClanTag();
                 }
             }
 
-            webClient.Dispose();
             PlayerName = _playerName;
         }
 
@@ -122,13 +129,20 @@ namespace Just_a_Tool.pages.PlayerStats
             jObject = new JObject();
 
             _httpRequest = "https://api.worldofwarships."+_region+"/wows/clans/accountinfo/?application_id=" + AppId + "&account_id=" + _playerID + "&extra=clan";
-            _httpAnswer = webClient.DownloadString(_httpRequest);
+            try
+            {
+                _httpAnswer = webClient.DownloadString(_httpRequest);
+            }
+            finally
+            {
+                webClient.Dispose();
+            }
 
             jObject = JObject.Parse(_httpAnswer);
 
-            // An empty clan membership serialises to an empty string here, which is what selects
-            // "no clan".
-            String clan = jObject.SelectToken("data." + _playerID + ".clan").ToString();
+            // An empty clan membership serialises to an empty string here, and a player who was
+            // never in a clan has no entry at all; both select "no clan".
+            String clan = jObject.SelectToken("data." + _playerID + ".clan")?.ToString() ?? "";
             
             if(clan != "")
             {
@@ -146,7 +160,7 @@ namespace Just_a_Tool.pages.PlayerStats
         public void GetPlayerData()
         {
             // A missing or empty account ID makes every statistic "No data" without a network
-            // call.
+            // call, and counts as hidden, so no division or ship data is read for it.
             if (_playerID != null)
             {
                 if (_playerID != "")
@@ -222,11 +236,13 @@ namespace Just_a_Tool.pages.PlayerStats
                 else
                 {
                     SetDefault();
+                    hidden = true;
                 }
             }
             else
             {
                 SetDefault();
+                hidden = true;
             }
         }
 
@@ -340,8 +356,9 @@ namespace Just_a_Tool.pages.PlayerStats
                     wins = (int)jObject.SelectToken("data." + _playerID + "[" + counterShip + "].pvp.wins");
                     losses = (int)jObject.SelectToken("data." + _playerID + "[" + counterShip + "].pvp.losses");
                     averageXP = (int)jObject.SelectToken("data." + _playerID + "[" + counterShip + "].pvp.damage_dealt");
-                    // When battles is zero the previous ship's winrate and average are still held
-                    // in these locals and are written to this ship's row as well.
+                    // When battles is zero this ship's winrate and average stay empty.
+                    _Winrate = string.Empty;
+                    _AverageXP = string.Empty;
                     if (battles != 0)
                     {
                         float TEMPVARIABLE = ((wins * 100) / battles);              

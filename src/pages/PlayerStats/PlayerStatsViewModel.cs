@@ -73,8 +73,8 @@ namespace Just_a_Tool.pages.PlayerStats
             _progressBarvalue = 0;
             _ProgressBarVisible = "hidden";
             Player = new ObservableCollection<Players>();
-            // canExecute is never changed in the shown code, so the search command is always
-            // enabled.
+            // canExecute is false while GetPlayerShipData loads, so no other player is picked
+            // while the Model is still being filled.
             PlayerSearchButtonClick = new RelayCommand(GetPlayerDataAfterClick,param => canExecute);
             // The order of these series is fixed. GetPlayerShipData refills them by index: 0
             // Battleships, 1 Cruiser, 2 Destroyer, 3 Aircarrier. Reordering or inserting a series
@@ -684,10 +684,17 @@ namespace Just_a_Tool.pages.PlayerStats
                     Player.Clear();
                     PlayerSearchPopupVisible = true;
                     webClient = new WebClient();
-                    HttpRequest = "https://api.worldofwarships." + Region + "/wows/account/list/?application_id=" + AppId + "&search=" + value + "";
+                    HttpRequest = "https://api.worldofwarships." + Region + "/wows/account/list/?application_id=" + AppId + "&search=" + Uri.EscapeDataString(value) + "";
                     // DownloadString blocks until the web service answers. This runs inside a
                     // property setter, so the typing thread waits on each lookup.
-                    HttpAnswer = webClient.DownloadString(HttpRequest);
+                    try
+                    {
+                        HttpAnswer = webClient.DownloadString(HttpRequest);
+                    }
+                    finally
+                    {
+                        webClient.Dispose();
+                    }
                     jObject = JObject.Parse(HttpAnswer);
                     JArray array = (JArray)jObject["data"];
                     // When the response has no "data" array, no results are added and the popup
@@ -711,7 +718,6 @@ namespace Just_a_Tool.pages.PlayerStats
                             counter++;
                         }
                     }
-                    webClient.Dispose();
                 }
             }
         }
@@ -775,20 +781,30 @@ namespace Just_a_Tool.pages.PlayerStats
 
 
             // Ship data is only loaded when Model.hidden is false. Otherwise the ship table and
-            // charts keep whatever they showed for the previous player.
+            // charts of the previous player are emptied.
             var hidden = Model.hidden;
             if (!hidden)
                 GetPlayerShipData();
+            else
+            {
+                Model.PlayerShipsData.Clear();
+                foreach (var series in DonutChart)
+                    series.Values.Clear();
+                foreach (var series in DonutChartRegion)
+                    series.Values.Clear();
+            }
         }
 
         /// <summary>
         /// The steps run one after another, each awaiting the previous one. Awaits resume on the
         /// calling thread, so the property and chart updates below happen there. Exceptions in an
-        /// async void method are not returned to the caller.
+        /// async void method are not returned to the caller. The search command is disabled until
+        /// the steps are done.
         /// </summary>
         public async void GetPlayerShipData()
         {
             int count = 0;
+            canExecute = false;
             ProgressBarVisible = "Visible";
             ProgressBarStatusLabel = "Getting ship IDs .....";
             await Task.Run(() => Model.GetShipIDs());
@@ -855,6 +871,8 @@ namespace Just_a_Tool.pages.PlayerStats
             DonutChartRegion[6].Values.Add(new ObservableValue(UK));
             DonutChartRegion[7].Values.Add(new ObservableValue(USA));
             DonutChartRegion[8].Values.Add(new ObservableValue(USSR));          
+            canExecute = true;
+            CommandManager.InvalidateRequerySuggested();
         }
     }
 }
