@@ -252,6 +252,7 @@ namespace Just_a_Tool
                 SetDefault();
                 return;
             }
+
             maxXp = (int)obj.SelectToken(position + "max_xp");
             xp = (int)obj.SelectToken(position + "xp");
             battlesCount = (int)obj.SelectToken(position + "battles");
