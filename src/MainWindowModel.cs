@@ -66,23 +66,21 @@ namespace Just_a_Tool
         /// With a saved nickname this resolves the account id, then loads statistics. Without one
         /// it fills the placeholders.
         /// </summary>
-        public void InitPlayer(string r)
+        public void InitPlayer(string region)
         {
             // get PlayerRegion from button or user settings region
-            string reg = r;
-
             // Loads player data of the last used player account if there is any data available
             string playerName = GetPlayerName();
             if (playerName != null)
             {
                 // with the nick loads the id
-                GetPlayerID(reg, playerName);
+                GetPlayerID(region, playerName);
 
                 // set parameters
                 Playername = playerName;
                 // GetPlayerData builds its URL from PlayerRegion, so this assignment must come
                 // before that call.
-                PlayerRegion = reg;
+                PlayerRegion = region;
 
                 // load playerdata for the main window
                 GetPlayerData();
@@ -152,11 +150,8 @@ namespace Just_a_Tool
         }
 
 
-        private void GetPlayerID(string r, string n)
+        private void GetPlayerID(string region, string nickname)
         {
-            string reg = r;
-            string nickname = n;
-
             string adress;
             var wc = new WebClient();
             string json;
@@ -166,7 +161,7 @@ namespace Just_a_Tool
             string status;
 
             // The region is appended to the host name, so "EU" gives api.worldofwarships.EU.
-            adress = "https://api.worldofwarships." + reg + "/wows/account/list/?application_id=" + AppId + "&search=" +
+            adress = "https://api.worldofwarships." + region + "/wows/account/list/?application_id=" + AppId + "&search=" +
                          nickname;
             try
             {
@@ -220,8 +215,8 @@ namespace Just_a_Tool
             var wc = new WebClient();
             string json;
             JObject obj;
-            string hiddenOne;
-            string hiddenTwo;
+            string metaHidden;
+            string hiddenProfile;
 
 
             string position = "data." + PlayerId + ".statistics.pvp.";
@@ -241,13 +236,13 @@ namespace Just_a_Tool
 
             // meta.hidden is compared with PlayerId as text, and hidden_profile as the boolean's
             // "True" string.
-            hiddenOne  = ((object) obj.SelectToken("meta.hidden")).ToString();
-            hiddenTwo = ((object)obj.SelectToken("data." + PlayerId + ".hidden_profile")).ToString();
+            metaHidden = obj.SelectToken("meta.hidden").ToString();
+            hiddenProfile = obj.SelectToken("data." + PlayerId + ".hidden_profile").ToString();
 
             // hier muss geprüft werden ob der nutzer den spieler überhaupt angezeigt a
             // bekommen verstecken will
             // A hidden profile has no statistics, so this runs before they are read.
-            if (hiddenOne == PlayerId || hiddenTwo == "True")
+            if (metaHidden == PlayerId || hiddenProfile == "True")
             {
                 SetDefault();
                 return;
@@ -332,7 +327,7 @@ namespace Just_a_Tool
             obj = JObject.Parse(json);
 
             // Reads only the first server entry.
-            playersOnline = ((object)obj.SelectToken("data.wows.[0].players_online")).ToString();
+            playersOnline = obj.SelectToken("data.wows.[0].players_online").ToString();
 
             wc.Dispose();
 
