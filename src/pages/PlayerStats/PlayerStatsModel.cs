@@ -65,7 +65,7 @@ namespace Just_a_Tool.pages.PlayerStats
         public int Cruiser { get; set; }
         public int AirCarrier { get; set; }
 
-        public int Commomwealth { get; set; }
+        public int Commonwealth { get; set; }
         public int France { get; set; }
         public int Germany { get; set; }
         public int Japan { get; set; }
@@ -78,9 +78,8 @@ namespace Just_a_Tool.pages.PlayerStats
         public bool hidden { get; set; }
         public DataTable PlayerShipsData { get; set; }
 
-        public void GetPlayerID(string n)
+        public void GetPlayerID(string playerName)
         {
-            string _playerName = n;
             webClient = new WebClient();
             jObject = new JObject();
             hidden = false;
@@ -89,7 +88,7 @@ namespace Just_a_Tool.pages.PlayerStats
             ClanTag = string.Empty;
 
 
-            _httpRequest = "https://api.worldofwarships." + _region + "/wows/account/list/?application_id=" + AppId + "&search=" + Uri.EscapeDataString(_playerName ?? "");
+            _httpRequest = "https://api.worldofwarships." + _region + "/wows/account/list/?application_id=" + AppId + "&search=" + Uri.EscapeDataString(playerName ?? "");
             try
             {
                 _httpAnswer = webClient.DownloadString(_httpRequest);
@@ -102,7 +101,6 @@ namespace Just_a_Tool.pages.PlayerStats
             jObject = JObject.Parse(_httpAnswer);
 
 
-            string playerID;
             string status = (string)jObject.SelectToken("status");
 
             if (status != "error")
@@ -114,13 +112,12 @@ namespace Just_a_Tool.pages.PlayerStats
                     // Takes the first search match only, so a name that is a prefix of other
                     // players' names may resolve to another account.
                     _playerID = (string)jObject.SelectToken("data.[0].account_id");
-                    playerID = _playerID;
                     // The clan tag is fetched only when a match exists.
                     GetClanTag();
                 }
             }
 
-            PlayerName = _playerName;
+            PlayerName = playerName;
         }
 
         public void GetClanTag()
@@ -187,7 +184,7 @@ namespace Just_a_Tool.pages.PlayerStats
                     else
                     {
                         int xpMax = (int)jObject.SelectToken(dataprefix + "max_xp");
-                        int xpAvg = (int)jObject.SelectToken(dataprefix + "xp");
+                        int xp = (int)jObject.SelectToken(dataprefix + "xp");
                         int battles = (int)jObject.SelectToken(dataprefix + "battles");
                         int frags = (int)jObject.SelectToken(dataprefix + "frags");
                         int maximumFrags = (int)jObject.SelectToken(dataprefix + "max_frags_battle");
@@ -196,7 +193,7 @@ namespace Just_a_Tool.pages.PlayerStats
                         // division. With 1234 wins in 2345 battles the winrate is "52.62".
                         float wins = (int)jObject.SelectToken(dataprefix + "wins");
                         int losses = (int)jObject.SelectToken(dataprefix + "losses");
-                        int averageDmg = (int)jObject.SelectToken(dataprefix + "damage_dealt");
+                        int damage = (int)jObject.SelectToken(dataprefix + "damage_dealt");
                         float hits = (int)jObject.SelectToken(dataprefix + "main_battery.hits");
                         int shots = (int)jObject.SelectToken(dataprefix + "main_battery.shots");
 
@@ -204,27 +201,25 @@ namespace Just_a_Tool.pages.PlayerStats
                         {
                             // When battles or shots is zero the old Winrate or Accuracy text from
                             // a previous lookup is left in place.
-                            float TEMPVARIABLE = ((wins * 100) / battles);
-                            Winrate = TEMPVARIABLE.ToString("0.00");
+                            Winrate = ((wins * 100) / battles).ToString("0.00");
                         }
 
                         if (shots != 0)
                         {
-                            float TEMPVARIABLE = ((hits * 100) / shots);
                             // Only the overall accuracy gets a " %" suffix; the Div2 and Div3
                             // accuracies are plain numbers.
-                            Accuracy = TEMPVARIABLE.ToString("0.00") + " %";
+                            Accuracy = ((hits * 100) / shots).ToString("0.00") + " %";
                         }
 
                         if (battles != 0) //Average_Damage
                         {
                             // Integer division truncates the average. With 100000 damage over 3
                             // battles it gives 33333.
-                            Average_Damage = (averageDmg / battles).ToString();
+                            Average_Damage = (damage / battles).ToString();
                         }
                         if(battles != 0) //AverageXP
                         {
-                            AverageXP = (xpAvg / battles).ToString();
+                            AverageXP = (xp / battles).ToString();
                         }
                         Battles = battles.ToString();
                         MaximumDamage = maximumDamage.ToString();
@@ -280,14 +275,14 @@ namespace Just_a_Tool.pages.PlayerStats
         public void GetCommonShipData()
         {
             string _Winrate = string.Empty;
-            string _AverageXP = string.Empty;
+            string _averageDamage = string.Empty;
             string _ship_id;
-            int xpMax;
+            int maxDamage;
             int frags;
             int battles;
             float wins;
             int losses;
-            int averageXP;
+            int damage;
 
             int counterURL = 0;
             int counterShip = 0;
@@ -350,24 +345,21 @@ namespace Just_a_Tool.pages.PlayerStats
                     _ship_id = jObject.SelectToken("data." + _playerID + "[" + counterShip + "].ship_id").ToString();
                     battles = (int)jObject.SelectToken("data." + _playerID + "[" + counterShip + "].pvp.battles");
                     frags = (int)jObject.SelectToken("data." + _playerID + "[" + counterShip + "].pvp.frags");
-                    // These two locals hold max_damage_dealt and damage_dealt despite their names;
-                    // the second one feeds the avg_dmg column.
-                    xpMax = (int)jObject.SelectToken("data." + _playerID + "[" + counterShip + "].pvp.max_damage_dealt");
+                    maxDamage = (int)jObject.SelectToken("data." + _playerID + "[" + counterShip + "].pvp.max_damage_dealt");
                     wins = (int)jObject.SelectToken("data." + _playerID + "[" + counterShip + "].pvp.wins");
                     losses = (int)jObject.SelectToken("data." + _playerID + "[" + counterShip + "].pvp.losses");
-                    averageXP = (int)jObject.SelectToken("data." + _playerID + "[" + counterShip + "].pvp.damage_dealt");
+                    damage = (int)jObject.SelectToken("data." + _playerID + "[" + counterShip + "].pvp.damage_dealt");
                     // When battles is zero this ship's winrate and average stay empty.
                     _Winrate = string.Empty;
-                    _AverageXP = string.Empty;
+                    _averageDamage = string.Empty;
                     if (battles != 0)
                     {
-                        float TEMPVARIABLE = ((wins * 100) / battles);              
-                        _Winrate = TEMPVARIABLE.ToString("0.00");
+                        _Winrate = ((wins * 100) / battles).ToString("0.00");
                     }
 
                     if (battles != 0)
                     {
-                        _AverageXP = (averageXP / battles).ToString();
+                        _averageDamage = (damage / battles).ToString();
                     }
 
                     counterShip++;
@@ -376,7 +368,7 @@ namespace Just_a_Tool.pages.PlayerStats
                     if (dr != null)
                     {
                         dr["frags"] = frags;
-                        dr["avg_dmg"] = _AverageXP;
+                        dr["avg_dmg"] = _averageDamage;
                         dr["battles"] = battles;
                         dr["winrate"] = _Winrate;
                     }
@@ -391,7 +383,7 @@ namespace Just_a_Tool.pages.PlayerStats
         public void CreateURLParts()
         {
             StringBuilder sb = new StringBuilder(25);
-            string tempString = "%2C";
+            string separator = "%2C";
             _urlParts = new System.Collections.ArrayList();
 
             int count = 0;
@@ -424,7 +416,7 @@ namespace Just_a_Tool.pages.PlayerStats
                     // The 50th ID of a group gets no trailing separator; every earlier ID does. A
                     // short final group therefore ends in "%2C" and is trimmed below.
                     if(count < 49 && currentCount <= sizeArray)
-                        sb.Append(tempString);
+                        sb.Append(separator);
                 }
                 count++;
                 currentCount++;
@@ -432,9 +424,8 @@ namespace Just_a_Tool.pages.PlayerStats
 
                 //Remove separator of last row
                 string tempFinal = sb.ToString();
-                // Cuts exactly three characters, the length of "%2C". With no ship IDs this adds
-                // one empty group, which still produces one request later.
-                _urlParts.Add(tempFinal.EndsWith(tempString) ? tempFinal.Remove(tempFinal.Length - 3) : tempFinal);
+                // With no ship IDs this adds one empty group, which still produces one request later.
+                _urlParts.Add(tempFinal.EndsWith(separator) ? tempFinal.Remove(tempFinal.Length - separator.Length) : tempFinal);
         }
 
         public void GetShipCount()
@@ -449,7 +440,7 @@ namespace Just_a_Tool.pages.PlayerStats
         public void GetRegionCount()
         {
             // Nation codes are matched in lower case as stored in ships.xml.
-            Commomwealth = PlayerShipsData.Select("nation = 'commonwealth'").Length;
+            Commonwealth = PlayerShipsData.Select("nation = 'commonwealth'").Length;
             France = PlayerShipsData.Select("nation = 'france'").Length;
             Germany = PlayerShipsData.Select("nation = 'germany'").Length;
             Japan = PlayerShipsData.Select("nation = 'japan'").Length;
@@ -526,18 +517,15 @@ namespace Just_a_Tool.pages.PlayerStats
 
                 if (battles != 0)
                 {
-                    float TEMPVARIABLE = ((win * 100) / battles);
-                    Div2Winrate = TEMPVARIABLE.ToString("0.00");
+                    Div2Winrate = ((win * 100) / battles).ToString("0.00");
                 }
                 if (shots != 0)
                 {
-                    float TEMPVARIABLE = ((hits * 100) / shots);
-                    Div2Accuracy = TEMPVARIABLE.ToString("0.00");
+                    Div2Accuracy = ((hits * 100) / shots).ToString("0.00");
                 }
                 if (battles != 0)
                 {
-                    float TEMPVARIABLE = (frags / battles);
-                    Div2AvgFrags = TEMPVARIABLE.ToString("0.00");
+                    Div2AvgFrags = (frags / battles).ToString("0.00");
                 }
 
                 if (battles != 0)
@@ -591,18 +579,15 @@ namespace Just_a_Tool.pages.PlayerStats
 
                 if (battles != 0)
                 {
-                    float TEMPVARIABLE = ((win * 100) / battles);
-                    Div3Winrate = TEMPVARIABLE.ToString("0.00");
+                    Div3Winrate = ((win * 100) / battles).ToString("0.00");
                 }
                 if (shots != 0)
                 {
-                    float TEMPVARIABLE = ((hits * 100) / shots);
-                    Div3Accuracy = TEMPVARIABLE.ToString("0.00");
+                    Div3Accuracy = ((hits * 100) / shots).ToString("0.00");
                 }
                 if (battles != 0)
                 {
-                    float TEMPVARIABLE = (frags / battles);
-                    Div3AvgFrags = TEMPVARIABLE.ToString("0.00");
+                    Div3AvgFrags = (frags / battles).ToString("0.00");
                 }
 
                 if (battles != 0)

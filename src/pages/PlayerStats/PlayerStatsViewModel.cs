@@ -53,7 +53,7 @@ namespace Just_a_Tool.pages.PlayerStats
         private int _destroyer { get; set; }
         private int _cruiser { get; set; }
         private int _airCarrier { get; set; }
-        private int _commenwealth { get; set; }
+        private int _commonwealth { get; set; }
         private int _france { get; set; }
         private int _germany { get; set; }
         private int _japan { get; set; }
@@ -566,7 +566,7 @@ namespace Just_a_Tool.pages.PlayerStats
 
         public int Commonwealth
         {
-            get { return _commenwealth; }
+            get { return _commonwealth; }
         }
         public int France
         {
@@ -831,7 +831,7 @@ namespace Just_a_Tool.pages.PlayerStats
             _destroyer = Model.Destroyer;
             _cruiser = Model.Cruiser;
             _airCarrier = Model.AirCarrier;
-            _commenwealth = Model.Commomwealth;
+            _commonwealth = Model.Commonwealth;
             _france = Model.France;
             _germany = Model.Germany;
             _japan = Model.Japan;
