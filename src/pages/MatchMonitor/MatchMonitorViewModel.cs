@@ -111,8 +111,6 @@ namespace Just_a_Tool.pages.MatchMonitor
                     && Directory.Exists(Application.Current.Properties["PathToWOWS"].ToString().Replace("\\bin\\clientrunner", "") + "\\replays"))
                 {
                     _workPath = Application.Current.Properties["PathToWOWS"].ToString();
-                    // The result is not used further.
-                    int FoundPos = Application.Current.Properties["PathToWOWS"].ToString().IndexOf("Warships");
                     _workPath = _workPath.Replace("\\bin\\clientrunner", "");
                     _workPath += "\\replays";
                     TextBoxTop = "listening .........";
@@ -463,11 +461,11 @@ namespace Just_a_Tool.pages.MatchMonitor
         public void GetPlayerShip(string id, string shid)
         {
             #region Player Stats
-            int _playerBattles = 0;
-            int _playerWins = 0;
-            int _playerLosses = 0;
-            int _playerDamage = 0;
-            int _playerXP = 0;
+            int shipBattles = 0;
+            int shipWins = 0;
+            int shipLosses = 0;
+            int shipDamage = 0;
+            int shipXP = 0;
             #endregion
 
 
@@ -485,44 +483,44 @@ namespace Just_a_Tool.pages.MatchMonitor
                 // Each value is copied only when above zero, so missing or negative counts stay 0.
                 if ((int?)jObject.SelectToken("data." + id + "[0].pvp.battles") > 0)
                 {
-                    _playerBattles = (int)jObject.SelectToken("data." + id + "[0].pvp.battles");
+                    shipBattles = (int)jObject.SelectToken("data." + id + "[0].pvp.battles");
                 }
 
                 if ((int?)jObject.SelectToken("data." + id + "[0].pvp.wins") > 0)
                 {
-                    _playerWins = (int)jObject.SelectToken("data." + id + "[0].pvp.wins");
+                    shipWins = (int)jObject.SelectToken("data." + id + "[0].pvp.wins");
                 }
 
                 if ((int?)jObject.SelectToken("data." + id + "[0].pvp.losses") > 0)
                 {
-                    _playerLosses = (int)jObject.SelectToken("data." + id + "[0].pvp.losses");
+                    shipLosses = (int)jObject.SelectToken("data." + id + "[0].pvp.losses");
                 }
 
                 if ((int?)jObject.SelectToken("data." + id + "[0].pvp.damage_dealt") > 0)
                 {
-                    _playerDamage = (int)jObject.SelectToken("data." + id + "[0].pvp.damage_dealt");
+                    shipDamage = (int)jObject.SelectToken("data." + id + "[0].pvp.damage_dealt");
                 }
 
                 if ((int?)jObject.SelectToken("data." + id + "[0].pvp.xp") > 0)
                 {
-                    _playerXP = (int)jObject.SelectToken("data." + id + "[0].pvp.xp");
+                    shipXP = (int)jObject.SelectToken("data." + id + "[0].pvp.xp");
                 }
 
-                _shipBattles = _playerBattles.ToString();
+                _shipBattles = shipBattles.ToString();
                 _shipWinRate = "no data";
                 _shipAvgDMG = "no data";
                 _shipAvgXP = "no data";
 
-                if (_playerBattles != 0)
+                if (shipBattles != 0)
                 {
-                    _shipWinRate = (100.0F * _playerWins / _playerBattles).ToString("0.00");
+                    _shipWinRate = (100.0F * shipWins / shipBattles).ToString("0.00");
                 }
 
-                if (_playerBattles != 0)
-                    _shipAvgDMG = (_playerDamage / _playerBattles).ToString();
+                if (shipBattles != 0)
+                    _shipAvgDMG = (shipDamage / shipBattles).ToString();
 
-                if (_playerBattles != 0)
-                    _shipAvgXP = (_playerXP / _playerBattles).ToString();
+                if (shipBattles != 0)
+                    _shipAvgXP = (shipXP / shipBattles).ToString();
             }
             else
             {
@@ -539,9 +537,8 @@ namespace Just_a_Tool.pages.MatchMonitor
         /// Looks the name up through the account search and takes the first hit, which need not
         /// match the name exactly. Returns an empty string on error or when nothing is found.
         /// </summary>
-        public string GetPlayerID(string n)
+        public string GetPlayerID(string playerName)
         {
-            string _playerName = n;
             string _playerID = string.Empty;
             int player_count = 0;
 
@@ -551,7 +548,7 @@ namespace Just_a_Tool.pages.MatchMonitor
 
 
             _httpRequest = "https://api.worldofwarships." + _region + "/wows/account/list/?application_id="
-                            + AppId + "&search=" + _playerName;
+                            + AppId + "&search=" + playerName;
             _httpAnswer = webClient.DownloadString(_httpRequest);
             webClient.Dispose();
             jObject = JObject.Parse(_httpAnswer);
