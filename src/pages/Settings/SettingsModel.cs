@@ -72,10 +72,9 @@ namespace Just_a_Tool.pages.Settings
         /// ------------------------------------------------------------------------------------------------------
         /// write local player name to local database (via settings.xml)
         /// </summary>
-        /// <param name="p">local player name</param>
-        public void WriteLocalPlayerToDatabase(string p)
+        /// <param name="nickname">local player name</param>
+        public void WriteLocalPlayerToDatabase(string nickname)
         {
-            string nickname = p;
             Settings = (DataTable)(System.Windows.Application.Current.Properties["Settings"]);
             DataRow update_nickname = Settings.Select("id=1").FirstOrDefault();
             update_nickname["nickname"] = nickname;
@@ -162,7 +161,7 @@ namespace Just_a_Tool.pages.Settings
 
             string urlRequest;
             string response;
-            JObject jsonString;
+            JObject jObject;
 
             DataTable ships_base = new DataTable();
             ships_base.ReadXml(Environment.CurrentDirectory + "\\database\\ships.xml");
@@ -179,19 +178,19 @@ namespace Just_a_Tool.pages.Settings
                 // encoded comma.
                 urlRequest = "https://api.worldofwarships.eu/wows/encyclopedia/ships/?application_id=" + AppID + "&language=de&page_no=" + Convert.ToString(currentPage) + "&fields=ship_id%2Cname%2Cis_special%2Cis_premium%2Ctier%2Cnation%2Ctype";
                 response = WebClient.DownloadString(urlRequest);
-                jsonString = JObject.Parse(response);
-                totalPage = (int)jsonString.SelectToken("meta.page_total");
+                jObject = JObject.Parse(response);
+                totalPage = (int)jObject.SelectToken("meta.page_total");
 
                 //inner loop that parses a page
-                foreach (var item in jsonString["data"])
+                foreach (var item in jObject["data"])
                 {
                     // item.Path is the entry's full path under "data", so SelectToken resolves
                     // each field against the whole response.
-                    string ship_id = jsonString.SelectToken(item.Path + ".ship_id").ToString();
-                    string is_premium = jsonString.SelectToken(item.Path + ".is_premium").ToString();
-                    string tier = jsonString.SelectToken(item.Path + ".tier").ToString();
-                    string type = jsonString.SelectToken(item.Path + ".type").ToString();
-                    string is_special = jsonString.SelectToken(item.Path + ".is_special").ToString();
+                    string ship_id = jObject.SelectToken(item.Path + ".ship_id").ToString();
+                    string is_premium = jObject.SelectToken(item.Path + ".is_premium").ToString();
+                    string tier = jObject.SelectToken(item.Path + ".tier").ToString();
+                    string type = jObject.SelectToken(item.Path + ".type").ToString();
+                    string is_special = jObject.SelectToken(item.Path + ".is_special").ToString();
 
                     string name;
                     string nation;
@@ -199,8 +198,8 @@ namespace Just_a_Tool.pages.Settings
                     // placeholder together.
                     try
                     {
-                        name = jsonString.SelectToken(item.Path + ".name").ToString();
-                        nation = jsonString.SelectToken(item.Path + ".nation").ToString();
+                        name = jObject.SelectToken(item.Path + ".name").ToString();
+                        nation = jObject.SelectToken(item.Path + ".nation").ToString();
                     }
                     catch (Exception)
                     {

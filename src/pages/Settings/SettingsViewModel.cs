@@ -103,11 +103,11 @@ namespace Just_a_Tool.pages.Settings
         {
             // obj comes from the command parameter; a null parameter throws here before anything
             // is written.
-            var id = obj.ToString();
+            var nickname = obj.ToString();
 
-            Model.WriteLocalPlayerToDatabase(id);
+            Model.WriteLocalPlayerToDatabase(nickname);
 
-            // The player id is written first, then a new instance of this executable is started
+            // The player name is written first, then a new instance of this executable is started
             // and the current one shut down, so the restart picks up the stored player.
             System.Diagnostics.Process.Start(Application.ResourceAssembly.Location);
             Application.Current.Shutdown();
