@@ -710,10 +710,10 @@ namespace Just_a_Tool.pages.PlayerStats
 
                             // The result is read by position through counter rather than through
                             // item, so counter has to advance once per loop pass.
-                            string PlayerName = jObject.SelectToken(("data.[" + counter + "].nickname")).ToString();
+                            string nickname = jObject.SelectToken(("data.[" + counter + "].nickname")).ToString();
                             Player.Add(new Players()
                             {
-                                PlayerName = PlayerName
+                                PlayerName = nickname
                             });
                             counter++;
                         }
@@ -782,8 +782,7 @@ namespace Just_a_Tool.pages.PlayerStats
 
             // Ship data is only loaded when Model.hidden is false. Otherwise the ship table and
             // charts of the previous player are emptied.
-            var hidden = Model.hidden;
-            if (!hidden)
+            if (!Model.hidden)
                 GetPlayerShipData();
             else
             {
