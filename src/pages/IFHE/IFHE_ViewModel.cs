@@ -16,7 +16,6 @@ namespace Just_a_Tool.pages.IFHE
       public ICommand Calculate { get; set; }
 
       private bool canExecute = true;
-      private bool toggleUpdateButton = false;
       private string _infoLabelVisibility { get; set; }
 
       private string _infoLabelForeground { get; set; }
