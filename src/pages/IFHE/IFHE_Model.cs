@@ -22,13 +22,10 @@ namespace Just_a_Tool.pages.IFHE
             XmlNodeList xmlLocalDocNodes;
 
             xmlLocalDataBase.Load(localXMLString);
-            string tmpContent;
 
             xmlLocalDocNodes = xmlLocalDataBase.GetElementsByTagName("IFHE");
             // Only the first IFHE element is used; a file without one throws here.
-            tmpContent = xmlLocalDocNodes[0].InnerText;
-
-            IFHEContent = tmpContent;
+            IFHEContent = xmlLocalDocNodes[0].InnerText;
         }
     }
 }

@@ -36,7 +36,7 @@ namespace Just_a_Tool.pages.News
 
             xmlServerDataBase.Load(serverXMLString);
 
-            string txtServerHeadLine, txtServerContent, tmpContent;
+            string txtServerHeadLine, txtServerContent;
 
             xmlServerDocNodes = xmlServerDataBase.GetElementsByTagName("BETREFF");
             // Only the first BETREFF element is used; a feed without one throws here, which the
@@ -47,9 +47,7 @@ namespace Just_a_Tool.pages.News
             // Only the first TEXTLANG element is used as the body.
             txtServerContent = xmlServerDocNodes[0].InnerText;
 
-            tmpContent = txtServerHeadLine + txtServerContent;
-
-            NewsContent = tmpContent;
+            NewsContent = txtServerHeadLine + txtServerContent;
         }
     }
 }

@@ -135,8 +135,8 @@ namespace Just_a_Tool.pages.Settings
                 if (File.Exists(path_to_preferences))
                 {
                     version = File.ReadAllText(path_to_preferences);
-                    int ind1 = version.IndexOf("<clientVersion>");
-                    version = version.Substring(ind1 + 15, 11);
+                    int tagIndex = version.IndexOf("<clientVersion>");
+                    version = version.Substring(tagIndex + 15, 11);
                     version = version.Replace(" ", "");
                     version = version.Replace(",", ".");
                     CurrentWowsVersion = version.Trim();
